@@ -50,7 +50,7 @@ public class BattleInfoManager : MonoBehaviour {
 		DocHelpText [3].text = OC.Operators [OpeNum].Logistics.ToString ();
 		NameText.text = OC.Operators[OpeNum].JPName;
 		switch (OC.Operators[OpeNum]. OperatorType){
-		case OperatorState.OprType.BattleShip:
+		case OperatorState.OprType.Infantry:
 			TypeIcon [0].SetActive (true);
 			break;
 		case OperatorState.OprType.Vehicle:

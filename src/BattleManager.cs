@@ -298,7 +298,7 @@ public class BattleManager : MonoBehaviour {
 					// are not affected.
 					if(SandRand == 1)SandCorrection = 0;
 				}
-				if(EC[i].EnemyType == EnemyController.EmType.Infantry){
+				if(EC[i].EnemyType == EnemyController.EmType.Infantory){
 					MoraleRevis = DocM.FireValueCorrection(uNum,0);
 					int TotalDamage = (int)((FireInfantry + MoraleRevis) * SandCorrection);
 					EC[i].HP -= TotalDamage;
@@ -331,7 +331,7 @@ public class BattleManager : MonoBehaviour {
 					EC[i].MoveX = EC[i].DefaultX;
 					EC[i].BaseAttack = false;
 					EC[i].EndCombat();
-					if(EC[i].EnemyType == EnemyController.EmType.Infantry){
+					if(EC[i].EnemyType == EnemyController.EmType.Infantory){
 						SM.PlaySE(DeathSE[0],1.0f);
 					}
 					else if(EC[i].EnemyType == EnemyController.EmType.Vehicle){
@@ -373,7 +373,7 @@ public class BattleManager : MonoBehaviour {
 			float MoralRevision = 1.0f - 0.1f*(BattleUnitNum-1.0f);
 			int Damage=0;
 			if(UC[i].Combat){
-				if(UC[i].UnitType == UnitController.uType.Infantry){
+				if(UC[i].UnitType == UnitController.uType.Infantory){
 					DamageRate = DocM.DamageValueCorrection(i,0);
 					if(StageM.Stages[GM.SelectStage].SandStorm){
 						int SandRand = Random.Range(0,3);
@@ -414,7 +414,7 @@ public class BattleManager : MonoBehaviour {
 					UC[i].MoveX = UC[i].defaultX;
 					ButtonColorRenew();
 					CurrentHPObj[i].SetActive(false);
-					if(UC[i].UnitType == UnitController.uType.Infantry){
+					if(UC[i].UnitType == UnitController.uType.Infantory){
 						SM.PlaySE(DeathSE[0],1.0f);
 					}
 					else if(UC[i].UnitType == UnitController.uType.Vehicle){

@@ -409,7 +409,7 @@ public class DoctrineManager : MonoBehaviour
             }
 
             //ウエストブルック
-            if (OC.Operators[i].OpeName == "Westbrook" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "Westbrook" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 // Random.Range with ints excludes 20, so this is a 1 in 20 chance that cancels the
                 // damage completely.
@@ -425,7 +425,7 @@ public class DoctrineManager : MonoBehaviour
 
             //マクレラン
             if (OC.Operators[i].OpeName == "McClellan" &&
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 rnd = Random.Range(0, 20);
                 if (rnd == 0)
@@ -481,7 +481,7 @@ public class DoctrineManager : MonoBehaviour
         float DVC = 1;
         for (int i = 0; i < OC.Operators.Length; i++)
         {
-            if (OC.Operators[i].OpeName == "Candleman" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "Candleman" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 int defeatedCount = DefeatedCounter();
                 if (defeatedCount > 0)
@@ -500,7 +500,7 @@ public class DoctrineManager : MonoBehaviour
     {
         for (int i = 0; i < OC.Operators.Length; i++)
         {
-            if (OC.Operators[i].OpeName == "CarmineBaron" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "CarmineBaron" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 // Every Stay CarmineBaron adds the whole damage, so duplicate names bank it twice.
                 DamageBank += cDamage;
@@ -639,17 +639,17 @@ public class DoctrineManager : MonoBehaviour
         float RSC = 0f;
         for (int i = 0; i < OC.Activate.Length; i++)
         {
-            if (OC.Activate[i] == OperatorChecker.Act.Stay && OC.Operators[i].OpeName == "Neukomm" && UnitType == UnitController.uType.Combat)
+            if (OC.Activate[i] == OperatorChecker.Act.Logistics && OC.Operators[i].OpeName == "Neukomm" && UnitType == UnitController.uType.Infantory)
             {
                 RSC += 4f;
             }
 
-            if (OC.Activate[i] == OperatorChecker.Act.Stay && OC.Operators[i].OpeName == "Bradshaw" && UnitType == UnitController.uType.Vehicle)
+            if (OC.Activate[i] == OperatorChecker.Act.Logistics && OC.Operators[i].OpeName == "Bradshaw" && UnitType == UnitController.uType.Vehicle)
             {
                 RSC += 4f;
             }
 
-            if (OC.Activate[i] == OperatorChecker.Act.Stay && OC.Operators[i].OpeName == "Unitychan")
+            if (OC.Activate[i] == OperatorChecker.Act.Logistics && OC.Operators[i].OpeName == "Unitychan")
             {
                 RSC += 2f;
             }
@@ -693,7 +693,7 @@ public class DoctrineManager : MonoBehaviour
         for (int i = 0; i < OC.Operators.Length; i++)
         {
             //ホーネット
-            if (OC.Operators[i].OpeName == "Hornet" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "Hornet" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP((int)(DispatchCost * 0.15f));
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
@@ -701,8 +701,8 @@ public class DoctrineManager : MonoBehaviour
 
             //キドダ
             if (OC.Operators[i].OpeName == "MacLeod" && 
-                OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Combat && 
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Infantry && 
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP((int)(DispatchCost * 0.35f));
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
@@ -711,7 +711,7 @@ public class DoctrineManager : MonoBehaviour
             //ヴァンインペ
             if (OC.Operators[i].OpeName == "VanImpe" &&
                 OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Vehicle &&
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP((int)(DispatchCost * 0.3f));
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
@@ -720,7 +720,7 @@ public class DoctrineManager : MonoBehaviour
             //アルブレヒト
             if (OC.Operators[i].OpeName == "Albrecht.H" &&
                 OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Aircraft &&
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP((int)(DispatchCost * 0.25f));
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
@@ -728,8 +728,8 @@ public class DoctrineManager : MonoBehaviour
 
             //ジャッシュ
             if (OC.Operators[i].OpeName == "Just" &&
-                OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Combat &&
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Infantry &&
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 // Cost floor is 10; after each Combat-type redeploy, Just cuts 8 off its own cost
                 // and clamps it to 10.
@@ -807,7 +807,7 @@ public class DoctrineManager : MonoBehaviour
         for (int i = 0; i < OC.Operators.Length; i++)
         {
             //メイソン
-            if (OC.Operators[i].OpeName == "Mason" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "Mason" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 ReturnRate = 0.75f;
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
@@ -844,20 +844,20 @@ public class DoctrineManager : MonoBehaviour
         {
             //ティグアー
             if (DeadUnitType == UnitController.uType.Vehicle &&
-                OC.Operators[i].OpeName == "Tiger" && OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Operators[i].OpeName == "Tiger" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP(15);
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
             }
             //ノクト
             if (DeadUnitType == UnitController.uType.Aircraft &&
-                OC.Operators[i].OpeName == "Nyctocuda" && OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Operators[i].OpeName == "Nyctocuda" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 BM.PlusRP(20);
                 UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
             }
             //ホージョー
-            if (OC.Operators[i].OpeName == "Houjo" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (OC.Operators[i].OpeName == "Houjo" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 if (OC.Cost[i] != 30)
                 {
@@ -887,7 +887,7 @@ public class DoctrineManager : MonoBehaviour
                         UIE.PlayEffect(0, EffPos[i].position.x, EffPos[i].position.y);
                     }
                 }
-                else if (OC.Activate[i] == OperatorChecker.Act.Stay)
+                else if (OC.Activate[i] == OperatorChecker.Act.Logistics)
                 {
                     UIE.PlayEffect(1, EffPos[i].position.x, EffPos[i].position.y);
                 }
@@ -939,7 +939,7 @@ public class DoctrineManager : MonoBehaviour
                 UIE.PlayEffect(0, EffPos[i].position.x, EffPos[i].position.y);
             }
             if (DeadEmType == EnemyController.EmType.Vehicle && 
-                OC.Operators[i].OpeName == "Leibniz" && OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Operators[i].OpeName == "Leibniz" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 if (OC.Cost[i] != 15)
                 {
@@ -954,7 +954,7 @@ public class DoctrineManager : MonoBehaviour
             }
 
             //マクレラン
-            if (DeadEmType == EnemyController.EmType.Combat && 
+            if (DeadEmType == EnemyController.EmType.Infantory && 
                 OC.Operators[i].OpeName == "McClellan" && OC.Activate[i] == OperatorChecker.Act.Combat)
             {
                 BM.PlusRP(5);
@@ -972,7 +972,7 @@ public class DoctrineManager : MonoBehaviour
             //ノクト
             if (OC.Operators[i].OpeName == "Nyctocuda" && OC.Activate[i] == OperatorChecker.Act.Combat)
             {
-                if (DeadEmType == EnemyController.EmType.Combat)
+                if (DeadEmType == EnemyController.EmType.Infantory)
                 {
                     NyctoFires[0]++;
                 }
@@ -999,7 +999,7 @@ public class DoctrineManager : MonoBehaviour
         {
             //スクリー
             if (OC.Operators[i].OpeName == "Scrimgeour" && entryUnitNum >= 4 && !ScrimCostCorrected &&
-                OC.Activate[i] == OperatorChecker.Act.Stay)
+                OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 ScrimCostCorrected = true;
                 OC.Cost[i] = (int)(OC.Operators[i].DefaultCost * 0.8f);
@@ -1037,7 +1037,7 @@ public class DoctrineManager : MonoBehaviour
         int count = 0;
         for (int i = 0; i < OC.Operators.Length; i++)
         {
-            if (ActName == "Logistics" && OC.Activate[i] == OperatorChecker.Act.Stay)
+            if (ActName == "Logistics" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
                 count++;
             }
@@ -1053,7 +1053,7 @@ public class DoctrineManager : MonoBehaviour
         int count = 0;
         for (int i = 0; i < OC.Operators.Length; i++)
         {
-            if (TypeNum == 0 && BM.UC[i].Combat == true && BM.UC[i].UnitType == UnitController.uType.Combat)
+            if (TypeNum == 0 && BM.UC[i].Combat == true && BM.UC[i].UnitType == UnitController.uType.Infantory)
             {
                 count++;
             }

@@ -305,7 +305,7 @@ public class MainMenuManager : MonoBehaviour {
         {
             OpeBtn[i] = Instantiate(OpeButtons[i]);
 
-            if (OM.OpeList[i].OperatorType == OperatorState.OprType.Personnel)
+            if (OM.OpeList[i].OperatorType == OperatorState.OprType.Infantry)
             {
                 OpeBtn[i].transform.parent = OpeIcons[0].transform;
                 OpeBtn[i].transform.localPosition = new Vector2((OpeTilingMargin * x[0]), 0);
@@ -348,7 +348,7 @@ public class MainMenuManager : MonoBehaviour {
         }
         for (int i = 0; i < OM.OpeList.Length; i++)
         {
-            if (OM.OpeList[i].OperatorType == OperatorState.OprType.Personnel && CategorizeNum == 0)
+            if (OM.OpeList[i].OperatorType == OperatorState.OprType.Infantry && CategorizeNum == 0)
             {
                 SetOpeButtonTiling(i);
             }

@@ -49,7 +49,7 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 	
-	public void PlaySE (int SENum,float Pitch) {
+	public void PlaySE (int SENum,float Pitch = 1) {
 
 		if(!DM.UseSE){
 			return;

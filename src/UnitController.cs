@@ -280,7 +280,7 @@ public class UnitController : MonoBehaviour {
 			// The contact effect fires at most once per EffInterval seconds.
 			if(OC.Operators[UnitNum].UseBDContactEff == true && EffInterval <= EffTimer) {
 
-				if(OC.Operators[UnitNum].BDEffect == OperatorState.BDEffType.HealEnergy) {
+				if(OC.Operators[UnitNum].BDEffect == OperatorState.BDEffType.FireBuff) {
 
 					UIE.PlayEffect (3, transform.position.x, transform.position.y);
 					SM.PlaySE (9, 1.0f);

@@ -19,12 +19,25 @@ namespace DigitalRuby.RainMaker
 
         public LoopingAudioSource(MonoBehaviour script, AudioClip clip)
         {
-
+            AudioSource = script.gameObject.AddComponent<AudioSource>();
+            AudioSource.loop = true;
+            AudioSource.clip = clip;
+            AudioSource.playOnAwake = false;
+            AudioSource.volume = 0.0f;
+            TargetVolume = 1.0f;
         }
 
+        /// <summary>
+        /// Start the loop (from silence if it was stopped) and fade toward targetVolume
+        /// </summary>
         public void Play(float targetVolume)
         {
-
+            if (!AudioSource.isPlaying)
+            {
+                AudioSource.volume = 0.0f;
+                AudioSource.Play();
+            }
+            TargetVolume = targetVolume;
         }
 
         /// <summary>
@@ -36,8 +49,24 @@ namespace DigitalRuby.RainMaker
             TargetVolume = 0.0f;
         }
 
+        /// <summary>
+        /// Move the volume toward the target, one unit per second; at zero after Stop the source stops
+        /// </summary>
         public void Update()
         {
+            float step = Time.deltaTime;
+            if (AudioSource.volume < TargetVolume)
+            {
+                AudioSource.volume = (AudioSource.volume + step > TargetVolume ? TargetVolume : AudioSource.volume + step);
+            }
+            else if (AudioSource.volume > TargetVolume)
+            {
+                AudioSource.volume = (AudioSource.volume - step < TargetVolume ? TargetVolume : AudioSource.volume - step);
+            }
+            if (TargetVolume == 0.0f && AudioSource.volume == 0.0f && AudioSource.isPlaying)
+            {
+                AudioSource.Stop();
+            }
         }
     }
 }
