@@ -390,9 +390,8 @@ public class BattleManager : MonoBehaviour {
 					FOM.DamageNum (Damage,FOM.UnitChara[i].transform.position.x,FOM.UnitChara[i].transform.position.y,2);
 				}else if(UC[i].UnitType == UnitController.uType.Aircraft){
 					DamageRate = DocM.DamageValueCorrection(i,2);
-					// This storm bonus uses FireAircraft plus the damage rate, not FireAircraft
-					// times the rate as the main damage does.
-					int StormRevis = 0; if(StageM.Stages[GM.SelectStage].Storm)StormRevis = (int)((FireAircraft+(float)DamageRate*MoralRevision)*0.3f);
+					// In a storm, aircraft take 30% more damage, as in UnitAttack.
+					int StormRevis = 0; if(StageM.Stages[GM.SelectStage].Storm)StormRevis = (int)(FireAircraft*DamageRate*MoralRevision*0.3f);
 					Damage = (int)(FireAircraft * DamageRate*MoralRevision)+StormRevis;			
 					UC[i].UnitHP -= Damage;
 					FOM.DamageNum (Damage,FOM.UnitChara[i].transform.position.x,FOM.UnitChara[i].transform.position.y,3);
@@ -548,11 +547,9 @@ public class BattleManager : MonoBehaviour {
 		if(OC.Activate[OpesNum] == OperatorChecker.Act.Logistics ){
 			ButtonScale[OpesNum] = (OpesResTimer[OpesNum] / OpesResFull)*ButtonDefaultScale;
 		}else if(OC.Activate[OpesNum]== OperatorChecker.Act.Defeated ){
-			// These two branches divide by ButtonDefaultScale, while the Logistics branch
-			// multiplies by it.
-			ButtonScale[OpesNum] = ((RegroupTimer[OpesNum]/RegroupDelay)/ButtonDefaultScale);
+			ButtonScale[OpesNum] = ((RegroupTimer[OpesNum]/RegroupDelay)*ButtonDefaultScale);
 		}else {
-			ButtonScale[OpesNum] = (UC[OpesNum].UnitHP/(float)OC.Operators[OpesNum].HP)/ButtonDefaultScale;
+			ButtonScale[OpesNum] = (UC[OpesNum].UnitHP/(float)OC.Operators[OpesNum].HP)*ButtonDefaultScale;
 			BIM.SetCurrentHP(OpesNum,UC[OpesNum].UnitHP);
 		}
 		ButtonBack[OpesNum].transform.localScale=new Vector2(ButtonBack[OpesNum].transform.localScale.x,ButtonScale[OpesNum]);

@@ -228,8 +228,7 @@ public class EnemyController : MonoBehaviour {
 				return;
 			}
 			
-			// Clears Combat without decrementing BM.BattleEnemyNum, unlike EndCombat.
-			Combat = false;
+			EndCombat ();
 
 		}
 	}
@@ -338,8 +337,7 @@ public class EnemyController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Decrements only when Combat is still set, so it is skipped once ContactCheck has cleared the
-	/// flag.
+	/// Decrements only when Combat is still set, so repeated calls keep BM.BattleEnemyNum in step.
 	/// </summary>
 	public void EndCombat () {
 	

@@ -97,6 +97,9 @@ public class UnitController : MonoBehaviour {
 		MoveX = transform.position.x;
 		defaultX = MoveX;
 
+		// Storms slow aircraft, as for the enemy.
+		WeatherCheck ();
+
 		if(UnitType == uType.Infantory) {
 		
 			LifeBar.color = new Color (0, 1, 0, 0.6f);
