@@ -62,9 +62,11 @@ public static class Commands
 		Component target = Host.Objects.Select(o => o.GetComponent(type)).FirstOrDefault(c => c is Behaviour b && b.isActiveAndEnabled);
 		if (target == null) { output.WriteLine("no active " + typeName + " in this scene"); return; }
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1));
+			.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Count(p => !p.IsOptional) <= (arg == null ? 0 : 1)
+				&& m.GetParameters().Length >= (arg == null ? 0 : 1));
 		if (method == null) { output.WriteLine(typeName + " has no method " + methodName + (arg == null ? " without" : " with one") + " argument"); return; }
-		object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+		object[] args = method.GetParameters().Select(p => p.DefaultValue).ToArray();
+		if (arg != null) args[0] = Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
 		try { method.Invoke(target, args); }
 		catch (TargetInvocationException e) { output.WriteLine(word + " failed: " + e.InnerException.Message); }
 	}

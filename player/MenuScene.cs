@@ -38,8 +38,9 @@ public static partial class Scenes
 		};
 		cmm.EpilogueButton = new GameObject[0];
 		Txt("CutSceneButton0", mmm.ChapterSet[0].transform, "プロローグ", 0, -100);
-		cmm.CutSceneName = new[] { "プロローグ" };
-		mmm.CutSceneNum = new[] { 0 };
+		Txt("CutSceneButton1", mmm.ChapterSet[0].transform, "幕間", 150, -100);
+		cmm.CutSceneName = new[] { "プロローグ", "幕間" };
+		mmm.CutSceneNum = new[] { 0, 1 };
 		cmm.InfoBack = Obj("StageInfo", chapter, 300, 0);
 		cmm.InfoText = Enumerable.Range(0, 5).Select(i => Txt("InfoText" + i, cmm.InfoBack.transform, "", 0, -40 * i)).ToArray();
 		cmm.ScrambleButton = Anim(Obj("ScrambleButton", chapter));

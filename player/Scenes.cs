@@ -142,20 +142,25 @@ public static partial class Scenes
 		var em = manager.AddComponent<EventManager>();
 		Anim(manager, "GetOpe", Clip(2f, false));
 		em.GetText = Txt("GetText", manager.transform, "", 0, 100);
-		// 映像: 第1部の最後で EndMovie、NextStep で第2部（指揮官の加入）
-		var set = Obj("EventSet0");
-		var ec = set.AddComponent<EventController>();
-		ec.EventAnim = Anim(set, "", Clip(3f, false, (0.5f, "EventSE", 5), (3f, "ExitAnim", 0)));
-		ec.EventAnim.Clips["NextStep"] = Clip(3f, false, (1f, "EventSE", 6), (2f, "GetOpeInfo", 5));
-		var exit = set.AddComponent<EventAnimExit>();
-		exit.SendTarget = set;
-		exit.CallMessage = "EndMovie";
-		ec.Scenario = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenario.txt")));
-		ec.UISet = Obj("EventUI", set.transform);
-		ec.Subtitle = new[] { Txt("Subtitle", ec.UISet.transform, "", 0, -250), Txt("SpeakerName", ec.UISet.transform, "", -300, -180) };
-		ec.Names = new[] { ec.Subtitle[1].transform, Obj("NameLeft", set.transform, -300, -180).transform, Obj("NameRight", set.transform, 300, -180).transform };
-		ec.StartBGM = 2;
-		em.EventSets = new[] { set };
+		// 映像: 第1部の最後で EndMovie、NextStep で第2部（指揮官の加入）。1 はカットシーン用
+		string scenario = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Scenario.txt"));
+		em.EventSets = new GameObject[2];
+		for (int i = 0; i < em.EventSets.Length; i++)
+		{
+			var set = Obj("EventSet" + i);
+			var ec = set.AddComponent<EventController>();
+			ec.EventAnim = Anim(set, "", Clip(3f, false, (0.5f, "EventSE", 5), (3f, "ExitAnim", 0)));
+			ec.EventAnim.Clips["NextStep"] = Clip(3f, false, (1f, "EventSE", 6), (2f, "GetOpeInfo", 5 + i));
+			var exit = set.AddComponent<EventAnimExit>();
+			exit.SendTarget = set;
+			exit.CallMessage = "EndMovie";
+			ec.Scenario = new TextAsset(scenario);
+			ec.UISet = Obj("EventUI", set.transform);
+			ec.Subtitle = new[] { Txt("Subtitle", ec.UISet.transform, "", 0, -250), Txt("SpeakerName", ec.UISet.transform, "", -300, -180) };
+			ec.Names = new[] { ec.Subtitle[1].transform, Obj("NameLeft", set.transform, -300, -180).transform, Obj("NameRight", set.transform, 300, -180).transform };
+			ec.StartBGM = 2;
+			em.EventSets[i] = set;
+		}
 	}
 
 	// --- 雨のデモ ---
