@@ -66,7 +66,8 @@ public static class Commands
 				&& m.GetParameters().Length >= (arg == null ? 0 : 1));
 		if (method == null) { output.WriteLine(typeName + " has no method " + methodName + (arg == null ? " without" : " with one") + " argument"); return; }
 		object[] args = method.GetParameters().Select(p => p.DefaultValue).ToArray();
-		if (arg != null) args[0] = Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
+		Type argType = arg == null ? null : method.GetParameters()[0].ParameterType;
+		if (arg != null) args[0] = argType.IsEnum ? Enum.Parse(argType, arg) : Convert.ChangeType(arg, argType, CultureInfo.InvariantCulture);
 		try { method.Invoke(target, args); }
 		catch (TargetInvocationException e) { output.WriteLine(word + " failed: " + e.InnerException.Message); }
 	}

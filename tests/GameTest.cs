@@ -54,7 +54,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static GameObject Obj(string name) { return GameObject.Find(name); }
-	protected static string TextOf(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+	protected static string TextOf(string name) { return Host.Objects.First(o => o.name == name).GetComponent<UnityEngine.UI.Text>().text; }
 
 	protected static DataManager DM { get { return GlobalManager.Singleton.Data; } }
 	protected static GameManager GM { get { return GlobalManager.Singleton.Game; } }
