@@ -54,7 +54,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static GameObject Obj(string name) { return GameObject.Find(name); }
-	protected static string TextOf(string name) { return Host.Objects.First(o => o.name == name).GetComponent<UnityEngine.UI.Text>().text; }
+	protected static GameObject Named(string name) { return Host.Objects.First(o => o.name == name); }
+	protected static string TextOf(string name) { return Named(name).GetComponent<UnityEngine.UI.Text>().text; }
 
 	protected static DataManager DM { get { return GlobalManager.Singleton.Data; } }
 	protected static GameManager GM { get { return GlobalManager.Singleton.Game; } }
@@ -68,12 +69,14 @@ public abstract class GameTest : IDisposable
 		Assert.Equal("MainMenu", Host.SceneName);
 	}
 
-	/// <summary>From the menu into a battle on that stage, after its set-up frame.</summary>
-	protected static BattleManager ToBattle(int stage, Action<StageSetting> setUp = null)
+	/// <summary>From the menu into a battle on that stage, once its fade has cleared.</summary>
+	protected static BattleManager ToBattle(int stage, Action<StageSetting> setUp = null, int[] team = null)
 	{
 		ToMenu();
 		setUp?.Invoke(Stage(stage));
-		Run("MainMenuManager.SetStageSelect " + stage, "MainMenuManager.StartBattle", "wait 1");
+		if (team != null) DM.Team0 = team;
+		// 読み込み後の約1秒はフェードが明けるまで次のシーン遷移も一時停止も受け付けない
+		Run("MainMenuManager.SetStageSelect " + stage, "MainMenuManager.StartBattle", "wait 2");
 		Assert.Equal("Battle", Host.SceneName);
 		return Find<BattleManager>();
 	}
