@@ -29,6 +29,7 @@ public static partial class Scenes
 		var squads = Objs("Squad", 5, ui, true, 150);
 		bm.ButtonText = squads.Select((s, i) => Txt("SquadOrder" + i, s.transform, "兵站")).ToArray();
 		bm.ButtonBack = squads.Select((s, i) => Img("SquadGauge" + i, s.transform)).ToArray();
+		foreach (var gauge in bm.ButtonBack) gauge.transform.localScale = new Vector3(1, 1.5f, 1);
 		bm.OpeButtonAnim = squads.Select(s => Anim(s)).ToArray();
 		bm.CostNums = squads.Select((s, i) => Txt("Cost" + i, s.transform)).ToArray();
 		bm.CostWindowAnim = squads.Select((s, i) => Anim(Obj("CostWindow" + i, s.transform))).ToArray();

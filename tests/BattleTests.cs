@@ -35,7 +35,7 @@ public class BattleTests : GameTest
 		Assert.Equal(oc.OrtLogistics.Sum().ToString(), TextOf("TotalLogistics"));
 		Run("wait 4");
 		float gauge = Obj("SquadGauge0").transform.localScale.y;
-		Assert.InRange(gauge, 0.01f, 1f);
+		Assert.InRange(gauge, 0.01f, 1.5f);
 		Assert.True(Obj("Gear1").transform.eulerAngles.z < Obj("Gear0").transform.eulerAngles.z);
 		int rp = bm.RP;
 		Run("wait 6");
@@ -106,8 +106,8 @@ public class BattleTests : GameTest
 		Assert.True(enemy.HP < enemy.DefaultHP || Host.SoundLog.Contains("SE20"));
 		Assert.True(bm.UC[0].UnitHP < OC.Operators[0].HP || OC.Activate[0] == OperatorChecker.Act.Defeated);
 		Assert.Contains(Host.Objects, o => o.name == "DamageNum" && o.activeInHierarchy);
-		Assert.True(Find<Animator>() != null);
 		Assert.True(Obj("CenterRing").GetComponent<Animator>().GetBool("Open"));
+		Assert.True(Obj("OwnFireBar0").transform.localScale.x < 0);
 	}
 
 	[Fact]
@@ -117,11 +117,15 @@ public class BattleTests : GameTest
 		Run("BattleManager.InputOpeButton 0");
 		bm.UC[0].Combat = true;
 		bm.BattleUnitNum = 1;
+		Assert.Equal(1.5f, Obj("SquadGauge0").transform.localScale.y);
+		bm.EnemyAttack(0, bm.UC[0].UnitHP * 7 / 10, 0, 0);
+		Assert.Equal(new Color(255, 255, 0, 255), Named("SquadHPText0").GetComponent<UnityEngine.UI.Text>().color);
+		Assert.Equal(0.45f, Obj("SquadGauge0").transform.localScale.y, 2);
 		bm.EnemyAttack(0, 10000, 0, 0);
 		Assert.Equal("再編", SquadOrder(0));
 		Assert.False(Obj("Unit0"));
 		Run("wait 10");
-		Assert.Equal(0.5f, Obj("SquadGauge0").transform.localScale.y, 1);
+		Assert.InRange(Obj("SquadGauge0").transform.localScale.y, 0.74f, 0.76f);
 		Run("wait 10.1");
 		Assert.Equal("兵站", SquadOrder(0));
 		Assert.Equal(OperatorChecker.Act.Logistics, OC.Activate[0]);
@@ -133,7 +137,9 @@ public class BattleTests : GameTest
 		foreach (var (stage, expected) in new[] { (0, 80), (1, 104) })
 		{
 			var bm = ToBattle(stage, null, new[] { 3, 27, 0, 1, 2 });
-			Run("BattleManager.InputOpeButton 0");
+			Run("BattleManager.InputOpeButton 0", "wait 1");
+			// 嵐では航空部隊の進軍も半分
+			Assert.Equal(100 + 1280 / 25f * 2 * (stage == 1 ? 0.5f : 1f), Obj("Unit0").transform.position.x, 0);
 			OC.Activate[1] = OperatorChecker.Act.Combat;
 			bm.UC[0].Combat = true;
 			bm.BattleUnitNum = 1;
@@ -217,6 +223,18 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
+	public void EnemyOutOfRangeLeavesCombatAndTheCount()
+	{
+		var bm = ToBattle(0, s => s.EnemyIntervalsA = new float[] { 0.5f, 100, 100 });
+		Assert.True(Obj("Enemy0"));
+		bm.EC[0].Combat = true;
+		bm.BattleEnemyNum = 1;
+		Run("wait 0.1");
+		Assert.False(bm.EC[0].Combat);
+		Assert.Equal(0, bm.BattleEnemyNum);
+	}
+
+	[Fact]
 	public void CycleBStartsBelowChangePerB()
 	{
 		var bm = ToBattle(1, s => { s.EnemyIntervalsA = new float[] { 10, 10, 10 }; s.EnemyIntervalsB = new float[] { 1, 1, 1 }; });
@@ -294,8 +312,16 @@ public class BattleTests : GameTest
 	{
 		Restart();
 		Assert.Equal(0.5f, Obj("TitleLogoAnim").GetComponent<Animator>().speed);
-		var hide = Host.Objects.First(o => o.name == "TitleCloud").GetComponent<RandmizeHide>();
-		Assert.NotNull(hide);
+		int hidden = 0;
+		for (int i = 0; i < 20; i++)
+		{
+			Host.Reset();
+			Program.Start("Title");
+			Named("TitleCloud").GetComponent<RandmizeHide>().HideRate = 2;
+			Run("wait 0.1");
+			if (!Named("TitleCloud").activeSelf) hidden++;
+		}
+		Assert.InRange(hidden, 1, 19);
 		ToMenu();
 		Run("wait 1.1");
 		Assert.Equal("Progress: 1", TextOf("DebugProgress"));

@@ -44,8 +44,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) { Play(name); }
 		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
-		public bool IsPlaying(string name) { return playing.Any(p => p.key == name); }
 
 		void Play(string key)
 		{
@@ -103,7 +101,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5;
+		const float orthographicSize = 5;
 		public static Camera main { get { return Host.components.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled); } }
 
 		public Vector3 ViewportToWorldPoint(Vector3 v)
