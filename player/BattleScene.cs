@@ -181,7 +181,7 @@ public static partial class Scenes
 		ec.GasEffPos = Obj("GasEffPos", e.transform, -20, 0).transform;
 		ec.FireEffPos = Obj("FireEffPos", e.transform, -150, 0).transform;
 		ec.Lifebar = Img("LifeBar", e.transform, 0, 30);
-		Anim(e, "Attack", Clip(1.2f, true, (0.6f, "OpenAttack", 0), (0.6f, "AttackEffect", 0), (0.6f, "UnitSE", 0)));
+		Anim(e, "Attack", Clip(1.2f, true, (0.6f, "OpenAttack", 0), (0.6f, "AttackEffect", 0), (0.6f, "ShotGasEffect", 2), (0.6f, "UnitSE", 0)));
 		e.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
 		return e;
 	}

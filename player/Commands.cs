@@ -38,7 +38,7 @@ public static class Commands
 					break;
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+		catch (Exception e)
 		{
 			output.WriteLine("cannot read '" + line.Trim() + "': " + e.Message);
 		}

@@ -107,6 +107,7 @@ public static class Content
 			stages[i].RewardOperator = 10 + i;
 		}
 		Info(stages[0], "1-1 国境線", "平原での防衛戦", "敵: 歩兵・戦車", "天候: 晴れ", "制限時間なし");
+		stages[0].EnemyFHQHP = 800;
 		Info(stages[1], "1-2 嵐の夜", "嵐で航空機が減速する", "敵: 歩兵・自爆機・戦車", "天候: 嵐", "制限時間 180秒");
 		stages[1].Storm = true;
 		stages[1].FieldImageNum = 1;
@@ -130,6 +131,7 @@ public static class Content
 		stages[3].EnemyIntervalsB = new float[] { 3, 3 };
 		Info(stages[4], "2-2 静かな前線", "敵の増援なし", "敵: なし", "天候: 晴れ", "制限時間なし");
 		stages[4].NoEnemy = true;
+		stages[4].EnemyFHQHP = 600;
 		Info(stages[5], "AGGRESSOR 1", "精鋭部隊との演習", "敵: 戦車・自爆機", "天候: 晴れ", "制限時間なし");
 		stages[5].StageType = StageSetting.Stage.Aggressor;
 		stages[5].StageNumber = 0;
@@ -144,9 +146,9 @@ public static class Content
 	// 名前,種別,HP,火力(歩/車/空),速度,自爆
 	static readonly string[] Enemies =
 	{
-		"EnemyInfantry,0,200,20,8,4,1,0",
-		"EnemyTank,1,400,30,35,5,0.8,0",
-		"EnemyDrone,2,120,15,15,15,1.5,1",
+		"EnemyInfantry,0,120,20,8,4,1,0",
+		"EnemyTank,1,260,30,35,5,0.8,0",
+		"EnemyDrone,2,80,15,15,15,1.5,1",
 	};
 
 	public static string[] EnemyRows { get { return Enemies; } }

@@ -198,7 +198,7 @@ public class BattleTests : GameTest
 		var bm = ToBattle(4);
 		Run("BattleManager.InputOpeButton 0", "wait 12");
 		Assert.True(bm.UC[0].BaseAttack);
-		Assert.True(bm.EmFHQ_HP < 3000);
+		Assert.True(bm.EmFHQ_HP < bm.EmFHQ_DefaultHP);
 	}
 
 	[Fact]
