@@ -327,7 +327,7 @@ public class BattleTests : GameTest
 		Assert.Equal("Progress: 1", TextOf("DebugProgress"));
 		Assert.Equal("Team0:0/1/2/3/4", TextOf("DebugTeam0"));
 
-		var bm = ToBattle(4);
+		ToBattle(4);
 		Run("wait 0.1");
 		Assert.Equal("40", TextOf("FPS"));
 		Assert.Equal("300", TextOf("OwnSpawnY"));

@@ -390,7 +390,7 @@ namespace UnityEngine
 		{
 			for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(to, Map(f.GetValue(from), map));
+					if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly) f.SetValue(to, Map(f.GetValue(from), map));
 		}
 
 		static object Map(object value, Dictionary<object, object> map)
