@@ -165,7 +165,7 @@ public static partial class Scenes
 		return u;
 	}
 
-	// 名前,種別,HP,火力(歩/車/空),速度,自爆
+	/// <summary>An enemy prefab from one row of Content.EnemyRows.</summary>
 	static GameObject EnemyPrefab(string row)
 	{
 		string[] c = row.Split(',');

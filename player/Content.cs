@@ -144,12 +144,10 @@ public static class Content
 	static void Info(StageSetting stage, params string[] lines) { stage.StageInfo = lines; }
 
 	// 名前,種別,HP,火力(歩/車/空),速度,自爆
-	static readonly string[] Enemies =
+	public static readonly string[] EnemyRows =
 	{
 		"EnemyInfantry,0,120,20,8,4,1,0",
 		"EnemyTank,1,260,30,35,5,0.8,0",
 		"EnemyDrone,2,80,15,15,15,1.5,1",
 	};
-
-	public static string[] EnemyRows { get { return Enemies; } }
 }
