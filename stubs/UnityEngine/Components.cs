@@ -18,7 +18,12 @@ namespace UnityEngine
 		public float length = 1;
 		public bool loop;
 		public readonly List<AnimationEvent> events = new List<AnimationEvent>();
-		public void AddEvent(AnimationEvent e) { events.Add(e); }
+		/// <summary>Kept in time order, so the animator sends them as it passes them.</summary>
+		public void AddEvent(AnimationEvent e)
+		{
+			int at = events.FindLastIndex(x => x.time <= e.time) + 1;
+			events.Insert(at, e);
+		}
 	}
 
 	/// <summary>
@@ -64,7 +69,7 @@ namespace UnityEngine
 				p.time += dt;
 				while (true)
 				{
-					var events = p.clip.events.OrderBy(e => e.time).ToList();
+					var events = p.clip.events;
 					while (p.next < events.Count && events[p.next].time <= p.time)
 					{
 						var e = events[p.next++];
