@@ -92,7 +92,7 @@ public static class Content
 
 	public static GameObject[] StagePrefabs(Transform prefabs)
 	{
-		var stages = new StageSetting[6];
+		var stages = new StageSetting[31];
 		for (int i = 0; i < stages.Length; i++)
 		{
 			var go = new GameObject("Stage" + i);
@@ -104,7 +104,7 @@ public static class Content
 			stages[i].EnemyOrder = new[] { 0, 0, 1 };
 			stages[i].EnemyIntervalsA = new float[] { 6, 8, 10 };
 			stages[i].EnemyIntervalsB = new float[] { 3, 4, 5 };
-			stages[i].RewardOperator = 10 + i;
+			stages[i].RewardOperator = (10 + i) % Commanders.Length;
 		}
 		Info(stages[0], "1-1 国境線", "平原での防衛戦", "敵: 歩兵・戦車", "天候: 晴れ", "制限時間なし");
 		stages[0].EnemyFHQHP = 800;
@@ -132,12 +132,12 @@ public static class Content
 		Info(stages[4], "2-2 静かな前線", "敵の増援なし", "敵: なし", "天候: 晴れ", "制限時間なし");
 		stages[4].NoEnemy = true;
 		stages[4].EnemyFHQHP = 600;
-		Info(stages[5], "AGGRESSOR 1", "精鋭部隊との演習", "敵: 戦車・自爆機", "天候: 晴れ", "制限時間なし");
-		stages[5].StageType = StageSetting.Stage.Aggressor;
-		stages[5].StageNumber = 0;
-		stages[5].EnemyOrder = new[] { 1, 2 };
-		stages[5].EnemyIntervalsA = new float[] { 5, 5 };
-		stages[5].EnemyIntervalsB = new float[] { 3, 3 };
+		Info(stages[30], "AGGRESSOR 1", "精鋭部隊との演習", "敵: 戦車・自爆機", "天候: 晴れ", "制限時間なし");
+		stages[30].StageType = StageSetting.Stage.Aggressor;
+		stages[30].StageNumber = 0;
+		stages[30].EnemyOrder = new[] { 1, 2 };
+		stages[30].EnemyIntervalsA = new float[] { 12, 12 };
+		stages[30].EnemyIntervalsB = new float[] { 3, 3 };
 		return Array.ConvertAll(stages, s => s.gameObject);
 	}
 

@@ -41,14 +41,14 @@ public static partial class Scenes
 		Txt("CutSceneButton1", mmm.ChapterSet[0].transform, "幕間", 150, -100);
 		cmm.CutSceneName = new[] { "プロローグ", "幕間" };
 		mmm.CutSceneNum = new[] { 0, 1 };
-		cmm.InfoBack = Obj("StageInfo", chapter, 300, 0);
+		cmm.InfoBack = Obj("StageInfo", mmm.BattleUICanvas.transform, 300, 0);
 		cmm.InfoText = Enumerable.Range(0, 5).Select(i => Txt("InfoText" + i, cmm.InfoBack.transform, "", 0, -40 * i)).ToArray();
-		cmm.ScrambleButton = Anim(Obj("ScrambleButton", chapter));
-		mmm.ChapTeamNum = Txt("ChapTeamNum", chapter, "A");
+		cmm.ScrambleButton = Anim(Obj("ScrambleButton", mmm.BattleUICanvas.transform));
+		mmm.ChapTeamNum = Txt("ChapTeamNum", mmm.BattleUICanvas.transform, "A");
 		mmm.OrgaCakes_chap = Objs("ChapTeamCake", 5, chapter);
 		mmm.AggressorButton = Txt("AggressorButton", mmm.BattleUICanvas.transform, "AGGRESSOR").gameObject;
 		mmm.AggressorLevel = Objs("AggressorLevel", 2, mmm.BaseCanvas[4].transform);
-		Txt("AggressorStage5", mmm.AggressorLevel[0].transform, "AGGRESSOR 1");
+		Txt("AggressorStage30", mmm.AggressorLevel[0].transform, "AGGRESSOR 1");
 
 		// 編成
 		mmm.OrganizeUIs = new[] { Obj("OrganizeList", organize), Obj("OpeInfoWindow", organize, 0, 0, false) };

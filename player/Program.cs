@@ -24,5 +24,6 @@ public static class Program
 		Scenes.Register();
 		Application.LoadLevel(scene);
 		Host.Frame(0);
+		Host.Frame(0);
 	}
 }

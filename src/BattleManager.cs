@@ -525,7 +525,7 @@ public class BattleManager : MonoBehaviour {
 			FHQLifeBar[0].color = new Color(0,0,0,0);
 			UIE.PlayEffect(2,FHQPos[0].position.x+100.0f,FHQPos[0].position.y);
 			GM.Victory = false;
-			BattleSystemText[1].SetActive(false);
+			BattleSystemText[2].SetActive(true);
 			Finish=true;
 			PM.PauseButton.SetActive(false);
 		}

@@ -74,8 +74,8 @@ public class OperatorState : MonoBehaviour {
         Level = 1;
 
         // Level starts at 1 and gains one for each EXP_Total threshold reached: thresholds {100,
-        // 300, 600} with 350 EXP give Level 3.
-        for (int i = 0; i < GM.EXP_Total.Length; i++)
+        // 300, 600} with 350 EXP give Level 3. The last threshold is not counted: Level stops at 99.
+        for (int i = 0; i < GM.EXP_Total.Length - 1; i++)
         { if (DM.EXPList[OperatorNumber] >= GM.EXP_Total[i]) { Level++; } }
 
         // The debug level overrides the EXP level before any stat is worked out.

@@ -100,14 +100,24 @@ public class BattleTests : GameTest
 	[Fact]
 	public void SquadsMeetEnemiesFightAndTrade()
 	{
-		var bm = ToBattle(0, s => { s.EnemyOrder = new[] { 0 }; s.EnemyIntervalsA = new float[] { 1 }; });
-		Run("BattleManager.InputOpeButton 0", "wait 8");
+		// 敵は敵本部に着いた部隊の目の前に現れる
+		var bm = ToBattle(0, s => { s.EnemyFHQHP = 100000; s.EnemyOrder = new[] { 0 }; s.EnemyIntervalsA = new float[] { 12 }; });
+		Run("BattleManager.InputOpeButton 0", "wait 15");
 		var enemy = bm.EC[0];
 		Assert.True(enemy.HP < enemy.DefaultHP || Host.SoundLog.Contains("SE20"));
 		Assert.True(bm.UC[0].UnitHP < OC.Operators[0].HP || OC.Activate[0] == OperatorChecker.Act.Defeated);
 		Assert.Contains(Host.Objects, o => o.name == "DamageNum" && o.activeInHierarchy);
 		Assert.True(Obj("CenterRing").GetComponent<Animator>().GetBool("Open"));
 		Assert.True(Obj("OwnFireBar0").transform.localScale.x < 0);
+		// 射撃中に倒れた敵も、戻れば射撃を再開する
+		enemy.HP = 1;
+		bm.UnitAttack(0, 1000, 1000, 1000);
+		Assert.False(Obj("Enemy0"));
+		Find<FieldObjManager>().EmSpawnTimer = 12;
+		Run("wait 0.1");
+		int hp = bm.UC[0].UnitHP;
+		Run("wait 3");
+		Assert.True(bm.UC[0].UnitHP < hp);
 	}
 
 	[Fact]
@@ -269,6 +279,7 @@ public class BattleTests : GameTest
 			Run("wait 2");
 			Assert.Equal(0, bm.OwnFHQ_HP);
 			Assert.False(GM.Victory);
+			Assert.True(Obj("DefeatText"));
 		}
 	}
 
@@ -316,7 +327,9 @@ public class BattleTests : GameTest
 		for (int i = 0; i < 20; i++)
 		{
 			Host.Reset();
-			Program.Start("Title");
+			Scenes.Register();
+			Application.LoadLevel("Title");
+			Host.Frame(0);
 			Named("TitleCloud").GetComponent<RandmizeHide>().HideRate = 2;
 			Run("wait 0.1");
 			if (!Named("TitleCloud").activeSelf) hidden++;

@@ -171,7 +171,9 @@ public class DoctrineTowerResultTests : GameTest
 	[Fact]
 	public void ResultAddsEXPLevelsUpGrantsTheRewardAndReturnsOnTheSecondTap()
 	{
-		Win(0, s => s.GetOpeProbability = 100);
+		// 最上位の EXP でも Lv99 で止まり、結果画面はタップを受ける
+		Win(0, s => { s.GetOpeProbability = 100; DM.EXPList[4] = GM.EXP_Total[98]; });
+		Assert.Equal("Lv99", TextOf("ResultLv4"));
 		Assert.Equal("15", TextOf("ResultEXP"));
 		Assert.Equal(15, DM.EXPList[0]);
 		Assert.True(Obj("LvUP0"));
@@ -217,9 +219,14 @@ public class DoctrineTowerResultTests : GameTest
 	[Fact]
 	public void AggressorWinAdvancesAggressorProgressionOnly()
 	{
-		Win(5);
+		Win(30);
 		Assert.Equal(1, DM.AggressorProgression);
 		Assert.Equal(1, DM.AllProgression);
+		Run("ResultManager.TouchResult", "wait 1", "ResultManager.TouchResult", "wait 1");
+		Assert.True(Obj("AggressorCanvas"));
+		Assert.False(Obj("ChapterCanvas"));
+		Run("MainMenuManager.SetStageSelect 30");
+		Assert.Equal("AGGRESSOR 1", Obj("InfoText0").GetComponent<UnityEngine.UI.Text>().text);
 		Win(1);
 		Assert.Equal(1, DM.AllProgression);
 	}

@@ -95,6 +95,11 @@ public class MenuTests : GameTest
 		Assert.Equal(godspeed.HP.ToString(), TextOf("OpeHP"));
 		Assert.Equal(godspeed.CategoryName_JP, TextOf("OpeCategory"));
 		Assert.True(Obj("OpeImage3"));
+		DM.EXPList[3] = GM.EXP_Total[98];
+		GlobalManager.Singleton.Ope.UpdateOperatorState();
+		Run("MainMenuManager.OpeLongPress 3");
+		Assert.Equal("99", TextOf("OpeLevel"));
+		Assert.Equal("0", TextOf("OpeNext"));
 
 		Run("MainMenuManager.OpeShortPress 1");
 		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, DM.Team0);

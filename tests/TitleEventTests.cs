@@ -41,8 +41,10 @@ public class TitleEventTests : GameTest
 		for (int i = 0; i < 51; i++) sm.PlaySE(i, 1);
 		Assert.Equal("SE50", Obj("SEObjectect2").GetComponent<AudioSource>().clip.name);
 		Assert.Equal("SE1", Obj("SEObjectect3").GetComponent<AudioSource>().clip.name);
-		Run("SoundManager.PlayDelaySE 7");
-		Assert.Contains("SE7", Host.SoundLog);
+		Host.SoundLog.Clear();
+		sm.PlayDelaySE(60, 1.5f, 0.5f);
+		Assert.Equal(new[] { "SE60" }, Host.SoundLog);
+		Assert.Equal(1.5f, Obj("SEObjectect3").GetComponent<AudioSource>().pitch);
 
 		Run("SoundManager.SetBGM 2", "wait 0.5");
 		Assert.Equal("BGM1", bgm.clip.name);
@@ -66,7 +68,8 @@ public class TitleEventTests : GameTest
 		DM.UseSE = false;
 		DM.UseBGM = false;
 		Host.SoundLog.Clear();
-		Run("SoundManager.PlaySE 3", "SoundManager.PlayDelaySE 4", "SoundManager.SetBGM 3", "wait 0.1");
+		sm.PlayDelaySE(4, 1, 0);
+		Run("SoundManager.PlaySE 3", "SoundManager.SetBGM 3", "wait 0.1");
 		Assert.Empty(Host.SoundLog);
 		var bgm = sm.GetComponent<AudioSource>();
 		Assert.Equal("BGM3", bgm.clip.name);

@@ -58,7 +58,7 @@ namespace UnityEngine
 		}
 
 		internal void Enabled() { playing.Clear(); Play(""); }
-		internal void StopAll() { playing.Clear(); }
+		internal void StopAll() { playing.Clear(); parameters.Clear(); }
 
 		internal void Advance(float dt)
 		{

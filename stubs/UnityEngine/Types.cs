@@ -78,7 +78,7 @@ namespace UnityEngine
 			get
 			{
 				if (dataPath == null)
-					dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSaves");
+					dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "GameSaves");
 				Directory.CreateDirectory(dataPath);
 				return dataPath;
 			}
