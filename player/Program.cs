@@ -18,7 +18,7 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Registers the scene builders and loads the first scene.</summary>
+	/// <summary>Registers the scene builders, loads the first scene (one frame) and runs its Starts (the next).</summary>
 	public static void Start(string scene)
 	{
 		Scenes.Register();
