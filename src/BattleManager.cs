@@ -146,9 +146,7 @@ public class BattleManager : MonoBehaviour {
 			if(FOM.UnitChara[i].activeSelf){
 				for(int j=0;j<FirePower.Length;j++){
 					FirePower[j]+=UC[i].FirePower[j];
-					// TotalFire adds the running per-type total after each unit, not just that
-					// unit's share, so earlier units count again.
-					TotalFire += FirePower[j];
+					TotalFire += UC[i].FirePower[j];
 				}
 			}
 			for(int j=0;j<FirePower.Length;j++){
@@ -162,7 +160,7 @@ public class BattleManager : MonoBehaviour {
 			if(FOM.EnemyChara[i].activeSelf){
 				for(int j=0;j<EmFirePower.Length;j++){
 					EmFirePower[j]+=EC[i].FirePower[j];
-					TotalFire += EmFirePower[j];
+					TotalFire += EC[i].FirePower[j];
 				}
 			}
 			for(int j=0;j<FirePower.Length;j++){

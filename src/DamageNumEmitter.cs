@@ -30,7 +30,7 @@ public class DamageNumEmitter : MonoBehaviour {
 			gameObject.SetActive(false);
 			ParentBase.SetActive(false);
 			Timer =0;
-			MoveSpeed = 0;
+			MoveSpeed = 0.3f;
 			PosY = 0;
 			RandmizeSpeed();
 		}

@@ -113,8 +113,8 @@ public class DataManager : MonoBehaviour {
 		//数字を書き出す
 		writer.Write ((double)CurrentVersion);
 		writer.Write (AggressorProgression);
-		// One GetOpeList/EXPList pair per operator, interleaved. The loader reads exactly
-		// GetOpeList.Length pairs.
+		// One GetOpeList/EXPList pair per operator, interleaved. The loader reads up to
+		// GetOpeList.Length pairs, so an older file with fewer pairs still loads.
 		for (int i = 0;i < GetOpeList.Length;i++) {
 			writer.Write (GetOpeList[i]);
 			writer.Write (EXPList[i]);
@@ -158,7 +158,7 @@ public class DataManager : MonoBehaviour {
 			
 			//読み込みを開始する
 			FileStream fileStream = new FileStream(filePass + "/ExtensionData.bin", FileMode.Open, FileAccess.Read);
-			BinaryReader reader = new BinaryReader (fileStream); 
+			using BinaryReader reader = new BinaryReader (fileStream); 
 			
 			//読み込みに成功したら格納
 			if (reader != null)
@@ -167,7 +167,7 @@ public class DataManager : MonoBehaviour {
 				AggressorProgression = reader.ReadInt32 ();
 
 				//数値を読み込む
-				for (int i = 0;i < GetOpeList.Length;i++) {
+				for (int i = 0;i < GetOpeList.Length && fileStream.Position < fileStream.Length;i++) {
 					GetOpeList [i] = reader.ReadInt32 ();
 					EXPList[i] = reader.ReadInt32();
 				}
@@ -184,7 +184,7 @@ public class DataManager : MonoBehaviour {
 			
 			//読み込みを開始する
 			FileStream fileStream = new FileStream(filePass + "/SaveData.bin", FileMode.Open, FileAccess.Read);
-			BinaryReader reader = new BinaryReader (fileStream); 
+			using BinaryReader reader = new BinaryReader (fileStream); 
 			
 			//読み込みに成功したら格納
 			if (reader != null)

@@ -40,8 +40,8 @@ public class EventController : MonoBehaviour
         SetSubtitles();
         Subtitle[1].text = string.Empty;
        
-        ChangeName(); //配列内に名前がある場合は、入れ替えとステップを飛ばす
         SetNameMove();
+        ChangeName(); //配列内に名前がある場合は、入れ替えとステップを飛ばす
 
         UpdateText(SubInfo[TextStep]);
         SM.SetBGM(StartBGM);
@@ -92,7 +92,7 @@ public class EventController : MonoBehaviour
     //テキスト設定
     void SetText()
     {
-        if (TextStep < SubInfo.Length)
+        if (TextStep < SubInfo.Length - 1)
         { TextStep++; }
 
         // Marker steps are used up before the text is read: a direction marker first, then a

@@ -33,9 +33,9 @@ public class RecRuitManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Draws 0 to sum-1 across the bands. With weights 40,30,20,10,0: 0-40 gives Rare1, 41-70
-	/// Rare2, 71-90 Rare3, 91-99 Rare4. A draw above Rare4Max changes nothing, and GetOpeNum keeps
-	/// its previous value.
+	/// Draws 0 to sum-1 across the bands. With weights 40,30,20,10,0: 0-39 gives Rare1, 40-69
+	/// Rare2, 70-89 Rare3, 90-99 Rare4. A draw at or above Rare4Max changes nothing, and GetOpeNum
+	/// keeps its previous value.
 	/// </summary>
 	public void RandomizeObtain () {
 		int AllParcentage = 0;
@@ -51,7 +51,7 @@ public class RecRuitManager : MonoBehaviour {
 		int Rare4Max = PrizeParcentage [0] + PrizeParcentage [1] + PrizeParcentage [2] + PrizeParcentage [3];
 
 		//ランダム結果で条件分岐
-		if (0 <= rarity && rarity <= PrizeParcentage [0]) {
+		if (0 <= rarity && rarity < PrizeParcentage [0]) {
 
 			// rarity is reused as an index into the rarity list. RareN entries are OpeList
 			// indices.
@@ -61,21 +61,21 @@ public class RecRuitManager : MonoBehaviour {
 
 			//オペレーター番号を確保しておく
 			GetOpeNum = Rare1 [rarity];
-		} else if (rarity >= (PrizeParcentage [0] + 1) && rarity <= Rare2Max) {
+		} else if (rarity >= PrizeParcentage [0] && rarity < Rare2Max) {
 			rarity = Random.Range (0, Rare2.Length);
 			OpeNameText.text = OM.OpeList [Rare2 [rarity]].OpeName;
 			OpeNameTextShadow.text = OM.OpeList [Rare2 [rarity]].OpeName;
 
 			//オペレーター番号を確保しておく
 			GetOpeNum = Rare2[rarity];
-		} else if (rarity >= (Rare2Max + 1) && rarity <= Rare3Max) {
+		} else if (rarity >= Rare2Max && rarity < Rare3Max) {
 			rarity = Random.Range (0, Rare3.Length);
 			OpeNameText.text = OM.OpeList [Rare3 [rarity]].OpeName;
 			OpeNameTextShadow.text = OM.OpeList [Rare3 [rarity]].OpeName;
 
 			//オペレーター番号を確保しておく
 			GetOpeNum = Rare3[rarity];
-		} else if (rarity >= (Rare3Max + 1) && rarity <= Rare4Max) {
+		} else if (rarity >= Rare3Max && rarity < Rare4Max) {
 			rarity = Random.Range (0, Rare4.Length);
 			OpeNameText.text = OM.OpeList [Rare4 [rarity]].OpeName;
 			OpeNameTextShadow.text = OM.OpeList [Rare4 [rarity]].OpeName;

@@ -150,11 +150,11 @@ public class ResultManager : MonoBehaviour {
         }
         int Probability = StageM.Stages[CurrentStage].GetOpeProbability;
 
-        // The range excludes 100, so the roll is 0..99. With Probability 30, the values 0..30
-        // succeed, which is 31 in 100.
+        // The range excludes 100, so the roll is 0..99. With Probability 30, the values 0..29
+        // succeed, which is 30 in 100.
         int RandomCheck = Random.Range(0, 100);
 
-        if (RandomCheck >= 0 && RandomCheck <= Probability)
+        if (RandomCheck >= 0 && RandomCheck < Probability)
         {
             RewardOperator = true;
             string OpeName = OM.OpeList[StageM.Stages[CurrentStage].RewardOperator].JPName;

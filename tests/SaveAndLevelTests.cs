@@ -31,6 +31,12 @@ public class SaveAndLevelTests : GameTest
 		Assert.Equal(7, DM.Team2[4]);
 		Assert.False(DM.UseSE);
 		Assert.Equal(1.5f, DM.GameSpeed);
+
+		// 指揮官が 30 人だった頃の拡張データも読め、続けて基本データも読む
+		using (var f = File.OpenWrite(SaveDir + "/ExtensionData.bin")) f.SetLength(12 + 30 * 8);
+		Restart();
+		Assert.Equal(3, DM.GetOpeList[7]);
+		Assert.Equal(4, DM.AllProgression);
 	}
 
 	[Fact]

@@ -120,6 +120,8 @@ public class TitleEventTests : GameTest
 		Run("EventController.NextText", "EventController.NextText");
 		Assert.False(Obj("EventUI"));
 		Run("EventController.NextText", "wait 3");
+		// 最後の @end の後も進行を受けて落ちない
+		Assert.Equal("", Run("EventController.EndMovie", "EventController.NextText", "wait 3"));
 		Assert.Equal(1, DM.GetOpeList[5]);
 		Assert.Equal(GlobalManager.Singleton.Ope.OpeList[5].JPName + "が仲間になった！", TextOf("GetText"));
 
