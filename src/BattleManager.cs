@@ -427,14 +427,12 @@ public class BattleManager : MonoBehaviour {
 	}
 
 	void FireEndCheck(){
-		// Side numbers are swapped here: LifeCheck(1) checks enemies and LifeCheck(0) checks our
-		// units.
-		bool OwnLife = LifeCheck(1);
-		bool EmLife = LifeCheck(0);
+		bool EmLife = LifeCheck(1);
+		bool OwnLife = LifeCheck(0);
 		for(int i=0;i<UC.Length;i++){
 			// Fights end once no enemy remains, except for units attacking the headquarters. Their
 			// button state returns to the current movement order.
-			if(!OwnLife && !UC[i].BaseAttack && UC[i].Combat){
+			if(!EmLife && !UC[i].BaseAttack && UC[i].Combat){
 				UC[i].EndCombatMode();
 				if( UC[i].UnitState == UnitController.uState.Advance ){
 					OC.Activate[i]= OperatorChecker.Act.Moving;
@@ -444,7 +442,7 @@ public class BattleManager : MonoBehaviour {
 			}
 		}
 		for(int i=0;i<EC.Length;i++){
-			if(!EmLife && !EC[i].BaseAttack && EC[i].Combat){
+			if(!OwnLife && !EC[i].BaseAttack && EC[i].Combat){
 				EC[i].EndCombat();
 			}
 		}
