@@ -23,7 +23,7 @@ public class DoctrineManager : MonoBehaviour
     float LombardoDeathCount;
     float GhristaDeathCount;
     /// <summary>
-    /// Kill tallies by enemy type (0 combat, 1 vehicle, 2 aircraft), indexed by FireType in
+    /// Kill tallies by enemy type (0 infantry, 1 vehicle, 2 aircraft), indexed by FireType in
     /// FireValueCorrection.
     /// </summary>
     int[] NyctoFires = new int[3];
@@ -89,17 +89,17 @@ public class DoctrineManager : MonoBehaviour
         // Bonus added to base fire. Later matching branches overwrite FVC instead of adding, so
         // only the last applicable effect counts.
         float FVC = 0;
-        int combatUnitTypeCount = CombatUnitTypeCounter(0);
-        int combatUnitTypeCount2 = CombatUnitTypeCounter(1);
-        int combatUnitTypeCount3 = CombatUnitTypeCounter(2);
+        int infantryCount = CombatUnitTypeCounter(0);
+        int vehicleCount = CombatUnitTypeCounter(1);
+        int aircraftCount = CombatUnitTypeCounter(2);
 
         //キドダ
         if (OC.Operators[OpeNumber].OpeName == "MacLeod" && BM.BattleUnitNum > 1)
         {
             if (FireType == 0 || FireType == 1)
             {
-                // Example: two combat-type units engaged with FirePower 50 give 2 * 20 = 40.
-                FVC = combatUnitTypeCount * (OC.Operators[OpeNumber].FirePower[FireType] * 0.4f);
+                // Example: two infantry units engaged with FirePower 50 give 2 * 20 = 40.
+                FVC = infantryCount * (OC.Operators[OpeNumber].FirePower[FireType] * 0.4f);
             }
         }
 
@@ -143,9 +143,9 @@ public class DoctrineManager : MonoBehaviour
         //アヌシュカ
         if (OC.Operators[OpeNumber].OpeName == "Anuschka.H" && FireType == 1)
         {
-            if (combatUnitTypeCount3 > 0)
+            if (aircraftCount > 0)
             {
-                FVC = OC.Operators[OpeNumber].FirePower[FireType] * (0.75f * combatUnitTypeCount3);
+                FVC = OC.Operators[OpeNumber].FirePower[FireType] * (0.75f * aircraftCount);
             }
         }
 
@@ -161,7 +161,7 @@ public class DoctrineManager : MonoBehaviour
         //ウエストブルック
         if (OC.Operators[OpeNumber].OpeName == "Westbrook")
         {
-            if (combatUnitTypeCount2 > 0 && combatUnitTypeCount3 > 0)
+            if (vehicleCount > 0 && aircraftCount > 0)
             {
                 FVC = OC.Operators[OpeNumber].FirePower[FireType] * 1f;
             }
@@ -195,7 +195,7 @@ public class DoctrineManager : MonoBehaviour
         //カーミンバロン
         if (OC.Operators[OpeNumber].OpeName == "CarmineBaron")
         {
-            // Uses damage banked by CulculatedDamage while Stay; EmDamaged clears the bank.
+            // Uses damage banked by CulculatedDamage while in Logistics; EmDamaged clears the bank.
             FVC = DamageBank * 0.25f;
         }
 
@@ -391,10 +391,10 @@ public class DoctrineManager : MonoBehaviour
             {
                 if (DamageType == 1 || DamageType == 2)
                 {
-                    int combatUnitTypeCount3 = CombatUnitTypeCounter(2);
+                    int aircraftCount = CombatUnitTypeCounter(2);
                     // No floor here: five engaged aircraft give 0, and more than five makes the
                     // multiplier negative.
-                    DVC *= 1 - combatUnitTypeCount3 * 0.2f;
+                    DVC *= 1 - aircraftCount * 0.2f;
                 }
             }
 
@@ -502,7 +502,7 @@ public class DoctrineManager : MonoBehaviour
         {
             if (OC.Operators[i].OpeName == "CarmineBaron" && OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
-                // Every Stay CarmineBaron adds the whole damage, so duplicate names bank it twice.
+                // Every Logistics CarmineBaron adds the whole damage, so duplicate names bank it twice.
                 DamageBank += cDamage;
             }
         }
@@ -515,8 +515,6 @@ public class DoctrineManager : MonoBehaviour
         // branch wins.
         float LVC = 0;
         int activateCount = 0;
-        int combatUnitTypeCount2 = CombatUnitTypeCounter(1);
-        int combatUnitTypeCount3 = CombatUnitTypeCounter(2);
 
         //クラ
         if (OC.Operators[OpesNumber].OpeName == "Cras")
@@ -731,7 +729,7 @@ public class DoctrineManager : MonoBehaviour
                 OC.Operators[OpesNum].OperatorType == OperatorState.OprType.Infantry &&
                 OC.Activate[i] == OperatorChecker.Act.Logistics)
             {
-                // Cost floor is 10; after each Combat-type redeploy, Just cuts 8 off its own cost
+                // Cost floor is 10; after each infantry redeploy, Just cuts 8 off its own cost
                 // and clamps it to 10.
                 if (OC.Cost[i] != 10)
                 {
@@ -776,7 +774,7 @@ public class DoctrineManager : MonoBehaviour
             {
                 ScrimScrambleCount++;
             }
-            // Redeploying resets the Stay discount, so StartCombatCorrection may apply it once
+            // Redeploying resets the Logistics discount, so StartCombatCorrection may apply it once
             // more.
             OC.Cost[OpesNum] = OC.Operators[OpesNum].DefaultCost;
             BM.SetCostUI();
@@ -801,7 +799,7 @@ public class DoctrineManager : MonoBehaviour
     //撤退補給補正
     public float RetreatReturn(int OpesNum)
     {
-        // Share refunded on retreat; one or more Stay Mason raise it to 0.75, and extra Masons do
+        // Share refunded on retreat; one or more Logistics Mason raise it to 0.75, and extra Masons do
         // not stack.
         float ReturnRate = 0.5f;
         for (int i = 0; i < OC.Operators.Length; i++)
@@ -1046,7 +1044,7 @@ public class DoctrineManager : MonoBehaviour
     }
 
     /// <summary>
-    /// TypeNum 0, 1, 2 mean combat, vehicle, aircraft; only units with Combat set are counted.
+    /// TypeNum 0, 1, 2 mean infantry, vehicle, aircraft; only units with Combat set are counted.
     /// </summary>
     int CombatUnitTypeCounter(int TypeNum)
     {
