@@ -159,8 +159,7 @@ public class MainMenuManager : MonoBehaviour {
             OpeListUpdate(OrganizeCursor);
         }
         // Only a full five-member team is written to save data; partial edits stay in memory.
-        bool SetSaveTeam = CheckFullMember();
-        if (SetSaveTeam)
+        if (CheckFullMember())
         {
             SaveCurrentTeam();
         }
@@ -274,8 +273,7 @@ public class MainMenuManager : MonoBehaviour {
         SetTeamOperator(DM.SelectTeam);
         ChapTeamNum.text = TeamCode;
 
-        bool SetSaveTeam = CheckFullMember();
-        if (SetSaveTeam)
+        if (CheckFullMember())
         {
             SaveCurrentTeam();
         }
@@ -295,7 +293,7 @@ public class MainMenuManager : MonoBehaviour {
     //操作ボタンをキャラ分配置
     void InsOpeButton()
     {
-        // There is one tiling counter per category: personnel, vehicle and aircraft. Each counter
+        // There is one tiling counter per category: infantry, vehicle and aircraft. Each counter
         // advances by OpeTilingMargin, so the third vehicle sits at x = 290.
         int[] x = new int[3];
 
@@ -445,10 +443,10 @@ public class MainMenuManager : MonoBehaviour {
         OpeInfoValue[7].text = OM.OpeList[OpeNum].FirePower[0].ToString();
         OpeInfoValue[8].text = OM.OpeList[OpeNum].FirePower[1].ToString();
         OpeInfoValue[9].text = OM.OpeList[OpeNum].FirePower[2].ToString();
-        OpeInfoValue[10].text = OM.OpeList[OpeNum].BDocText.ToString(); //ドクトリン名
-        OpeInfoValue[11].text = OM.OpeList[OpeNum].LDocText.ToString();
+        OpeInfoValue[10].text = OM.OpeList[OpeNum].BDocText; //ドクトリン名
+        OpeInfoValue[11].text = OM.OpeList[OpeNum].LDocText;
         OpeInfoValue[12].text = OM.OpeList[OpeNum].Cost.ToString(); //戦功
-        OpeInfoValue[13].text = OM.OpeList[OpeNum].CategoryName_JP.ToString();
+        OpeInfoValue[13].text = OM.OpeList[OpeNum].CategoryName_JP;
 
         //指揮官一覧画面の絵管理
         for (int i = 0; i < OperatorImages.Length; i++)
@@ -500,7 +498,7 @@ public class MainMenuManager : MonoBehaviour {
     //ひとつ選ぶことで、５人編成をセットできるように。
     public void SetTeamOperator(int TeamNum)
     {
-        string JPName = string.Empty;
+        string TeamName = string.Empty;
         SM.PlaySE(SwitchSE, 1);
         // Stored team entries index LargeOpeBtn directly, so each must be a valid operator index.
         DM.SelectTeam = TeamNum;
@@ -520,7 +518,7 @@ public class MainMenuManager : MonoBehaviour {
                 LargeOpeBtn[DM.Team0[i]].SetActive(true); //存在フラグを立てる
                 SettingTeamBtn[i] = LargeOpeBtn[DM.Team0[i]];
                 CurrentMember[i] = DM.Team0[i];
-                JPName = "Amaretti";
+                TeamName = "Amaretti";
             }
             if (DM.SelectTeam == 1)
             {
@@ -528,7 +526,7 @@ public class MainMenuManager : MonoBehaviour {
                 LargeOpeBtn[DM.Team1[i]].SetActive(true); //存在フラグを立てる
                 SettingTeamBtn[i] = LargeOpeBtn[DM.Team1[i]];
                 CurrentMember[i] = DM.Team1[i];
-                JPName = "Beignet";
+                TeamName = "Beignet";
             }
             if (DM.SelectTeam == 2)
             {
@@ -536,7 +534,7 @@ public class MainMenuManager : MonoBehaviour {
                 LargeOpeBtn[DM.Team2[i]].SetActive(true); //存在フラグを立てる
                 SettingTeamBtn[i] = LargeOpeBtn[DM.Team2[i]];
                 CurrentMember[i] = DM.Team2[i];
-                JPName = "Chiboust";
+                TeamName = "Chiboust";
             }
             if (DM.SelectTeam == 3)
             {
@@ -544,7 +542,7 @@ public class MainMenuManager : MonoBehaviour {
                 LargeOpeBtn[DM.Team3[i]].SetActive(true); //存在フラグを立てる
                 SettingTeamBtn[i] = LargeOpeBtn[DM.Team3[i]];
                 CurrentMember[i] = DM.Team3[i];
-                JPName = "Dacquioise";
+                TeamName = "Dacquioise";
             }
             if (DM.SelectTeam == 4)
             {
@@ -552,9 +550,9 @@ public class MainMenuManager : MonoBehaviour {
                 LargeOpeBtn[DM.Team4[i]].SetActive(true); //存在フラグを立てる
                 SettingTeamBtn[i] = LargeOpeBtn[DM.Team4[i]];
                 CurrentMember[i] = DM.Team4[i];
-                JPName = "Eclair";
+                TeamName = "Eclair";
             }
-            TeamInfo[0].text = "Team " + JPName;
+            TeamInfo[0].text = "Team " + TeamName;
 
             SetCakeIcon();
 
@@ -581,8 +579,7 @@ public class MainMenuManager : MonoBehaviour {
                     SettingTeamBtn[i] = LargeOpeBtn[OpeNum];
                     CurrentMember[i] = OpeNum;
                     //処理②あとは編成チェック。５人編成出来ていればセーブ
-                    bool SetSaveTeam = CheckFullMember();
-                    if (SetSaveTeam)
+                    if (CheckFullMember())
                     {
                         SaveCurrentTeam();
                     }
