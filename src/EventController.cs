@@ -142,8 +142,8 @@ public class EventController : MonoBehaviour
     public void EventSE(int SENum)
     { SM.PlaySE(SENum,1f); }
 
-    public void EventBGM(int BGMNnum)
-    { SM.SetBGM(BGMNnum); }
+    public void EventBGM(int BGMNum)
+    { SM.SetBGM(BGMNum); }
 
     //Name移動
     void SetNameMove()
@@ -158,25 +158,25 @@ public class EventController : MonoBehaviour
     //名前移動
     void NameMoving()
     {
-        float NameSpeed;
+        float NameX;
 
-        Vector3 toPos = Names[0].position; //NamesのPositionを取る
+        Vector3 NamePos = Names[0].position; //NamesのPositionを取る
 
-        NameSpeed = toPos.x; //NamesのPositionのXを取る
+        NameX = NamePos.x; //NamesのPositionのXを取る
 
         // Names[0] eases toward Names[1] (left) or Names[2] (right) on x, and always takes
         // Names[1]'s y; at 60 fps each frame closes about 5% of the remaining gap.
         if (NameVector == -1)
         {
             //イベント名を移動する
-            NameSpeed = Mathf.Lerp(NameSpeed, Names[1].position.x, Time.deltaTime * NameMoveSpeed);
-            Names[0].position = new Vector2(NameSpeed, Names[1].position.y);
+            NameX = Mathf.Lerp(NameX, Names[1].position.x, Time.deltaTime * NameMoveSpeed);
+            Names[0].position = new Vector2(NameX, Names[1].position.y);
         }
 
         if (NameVector == 1)
         {
-            NameSpeed = Mathf.Lerp(NameSpeed, Names[2].position.x, Time.deltaTime * NameMoveSpeed);
-            Names[0].position = new Vector2(NameSpeed, Names[1].position.y);
+            NameX = Mathf.Lerp(NameX, Names[2].position.x, Time.deltaTime * NameMoveSpeed);
+            Names[0].position = new Vector2(NameX, Names[1].position.y);
         }
     }
 
