@@ -108,7 +108,7 @@ public class BattleInfoManager : MonoBehaviour {
 		if (CurrentHP == OC.Operators [OpesNum].HP) {
 			OpesCurrentShowHP [OpesNum] = OC.Operators [OpesNum].HP;
 		}
-		float MyHPRate = (float)CurrentHP / (float)OC.Operators [OpesNum].HP;;
+		float MyHPRate = (float)CurrentHP / (float)OC.Operators [OpesNum].HP;
 		// Colour bands by HP ratio: at least half, then above 0.15, then 0.15 or less.
 		if (MyHPRate >= 0.5f) {
 			CurrentHPText [OpesNum].color = new Color (255f, 255f, 255f, 255f);

@@ -17,7 +17,7 @@ public class OperatorManager : MonoBehaviour {
 		
 		//各オペレーターの情報を取得
 		for (int i = 0;i < OpeList.Length;i++) {
-			ObjOperator[i] = (GameObject)Instantiate(Operator[i]);
+			ObjOperator[i] = Instantiate(Operator[i]);
 			ObjOperator[i].transform.parent = gameObject.transform;
 			OpeList[i] = ObjOperator[i].GetComponent<OperatorState>();
 			OpeList[i].OperatorNumber = i;

@@ -74,7 +74,7 @@ public class ResultManager : MonoBehaviour {
         if (GM.Victory == false)
         {
             // This is integer division, so a RewardEXP of 15 gives 1 on defeat.
-            ResultExp = (int)(ResultExp / 8);
+            ResultExp = ResultExp / 8;
         }
 
         for (int i = 0; i < OperatorResultImage.Length; i++)

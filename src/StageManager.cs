@@ -11,7 +11,7 @@ public class StageManager : MonoBehaviour {
 		
 		//各ステージの情報を更新
 		for (int i = 0;i < StageSet.Length;i++) {
-			GameObject ObjState = (GameObject)Instantiate (StageSet[i]);
+			GameObject ObjState = Instantiate (StageSet[i]);
 			ObjState.transform.parent = gameObject.transform;
 			Stages [i] = ObjState.GetComponent<StageSetting>();
 		}

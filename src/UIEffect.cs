@@ -62,7 +62,7 @@ public class UIEffect : MonoBehaviour {
 
 			for(int EffNum=0; EffNum<EffectNum[Eff]; EffNum++) {
 			
-				Effects[Eff][EffNum] = Instantiate (EffectObj[Eff]) as GameObject;
+				Effects[Eff][EffNum] = Instantiate (EffectObj[Eff]);
 				Effects[Eff][EffNum].transform.parent = ParentTarget;
 				Effects[Eff][EffNum].transform.localScale = new Vector2(1, 1);
 				Effects[Eff][EffNum].transform.position = new Vector2(0, 0);
@@ -110,7 +110,7 @@ public class UIEffect : MonoBehaviour {
 
 		for(int i=0; i<LText.Length; i++) {
 		
-			LText[i] = Instantiate (GetRPText) as GameObject;
+			LText[i] = Instantiate (GetRPText);
 			LText[i].SetActive (false);
 		
 			LText[i].name = "GetRPNum" + i;
