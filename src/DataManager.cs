@@ -9,7 +9,7 @@ using System.IO;
 public class DataManager : MonoBehaviour {
 
 	[HideInInspector]
-	public string filePass;
+	public string filePath;
 
 	public int SelectTeam;
 	public int AllProgression;
@@ -54,18 +54,18 @@ public class DataManager : MonoBehaviour {
 		DontDestroyOnLoad (this);
 		
 		//保存先を指定（Mac/Windows対応
-		filePass = Application.persistentDataPath;
+		filePath = Application.persistentDataPath;
 		
 		//配列をかく
 		EXPList = new int[GetOpeList.Length];
 
 		//セーブデータがあるか探索する
-		if (File.Exists (filePass + "/ExtensionData.bin")) {
+		if (File.Exists (filePath + "/ExtensionData.bin")) {
 			//データを見つけた時
 			FindExtension = true;
 		}
 
-		if (File.Exists (filePass + "/SaveData.bin")) {
+		if (File.Exists (filePath + "/SaveData.bin")) {
 			//データを見つけた時
 			FindBase = true;
 		}
@@ -100,12 +100,12 @@ public class DataManager : MonoBehaviour {
 	public void DataSave () {
 
 		//保存済みのファイルが存在する場合削除する
-		if (File.Exists (filePass + "/ExtensionData.bin")) {
-			File.Delete(filePass + "/ExtensionData.bin");
+		if (File.Exists (filePath + "/ExtensionData.bin")) {
+			File.Delete(filePath + "/ExtensionData.bin");
 		}
 
 		//新規でファイルをつくる
-		FileStream ExtensionData = new FileStream (filePass + "/ExtensionData.bin", FileMode.Create, FileAccess.Write);
+		FileStream ExtensionData = new FileStream (filePath + "/ExtensionData.bin", FileMode.Create, FileAccess.Write);
 		
 		//書き出し
 		BinaryWriter writer = new BinaryWriter (ExtensionData);
@@ -124,12 +124,12 @@ public class DataManager : MonoBehaviour {
 		writer.Close ();	
 
 		//保存済みのファイルが存在する場合削除する
-		if (File.Exists (filePass + "/SaveData.bin")) {
-			File.Delete(filePass + "/SaveData.bin");
+		if (File.Exists (filePath + "/SaveData.bin")) {
+			File.Delete(filePath + "/SaveData.bin");
 		}
 
 		//新規でファイルをつくる
-		FileStream SaveData = new FileStream (filePass + "/SaveData.bin", FileMode.Create, FileAccess.Write);
+		FileStream SaveData = new FileStream (filePath + "/SaveData.bin", FileMode.Create, FileAccess.Write);
 
 		//書き出し
 		BinaryWriter writer2 = new BinaryWriter (SaveData);
@@ -154,10 +154,10 @@ public class DataManager : MonoBehaviour {
 
 	private void ExtensionDataLoad () {
 		//データがあるか確認する
-		if (File.Exists (filePass + "/ExtensionData.bin")) {
+		if (File.Exists (filePath + "/ExtensionData.bin")) {
 			
 			//読み込みを開始する
-			FileStream fileStream = new FileStream(filePass + "/ExtensionData.bin", FileMode.Open, FileAccess.Read);
+			FileStream fileStream = new FileStream(filePath + "/ExtensionData.bin", FileMode.Open, FileAccess.Read);
 			using BinaryReader reader = new BinaryReader (fileStream); 
 			
 			//読み込みに成功したら格納
@@ -180,10 +180,10 @@ public class DataManager : MonoBehaviour {
 		
 	private void BaseDataLoad () {
 		//データがあるか確認する
-		if (File.Exists (filePass + "/SaveData.bin")) {
+		if (File.Exists (filePath + "/SaveData.bin")) {
 			
 			//読み込みを開始する
-			FileStream fileStream = new FileStream(filePass + "/SaveData.bin", FileMode.Open, FileAccess.Read);
+			FileStream fileStream = new FileStream(filePath + "/SaveData.bin", FileMode.Open, FileAccess.Read);
 			using BinaryReader reader = new BinaryReader (fileStream); 
 			
 			//読み込みに成功したら格納
