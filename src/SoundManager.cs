@@ -39,7 +39,7 @@ public class SoundManager : MonoBehaviour {
 		for (int i = 0; i < SESource.Length; i++) {
 			// These are created only when DataManager was found in Start. Otherwise the entries
 			// stay null.
-			GameObject SEObject = new GameObject ("SEObjectect" + i);
+			GameObject SEObject = new GameObject ("SEObject" + i);
 			SEObject.transform.parent = gameObject.transform;
 			SEObject.AddComponent<AudioSource> ();
 			SESource [i] = SEObject.GetComponent<AudioSource> ();

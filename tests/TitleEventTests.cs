@@ -39,12 +39,12 @@ public class TitleEventTests : GameTest
 
 		// タイトルのクリップが二つ鳴らしたので、次は 2 番の音源から
 		for (int i = 0; i < 51; i++) sm.PlaySE(i, 1);
-		Assert.Equal("SE50", Obj("SEObjectect2").GetComponent<AudioSource>().clip.name);
-		Assert.Equal("SE1", Obj("SEObjectect3").GetComponent<AudioSource>().clip.name);
+		Assert.Equal("SE50", Obj("SEObject2").GetComponent<AudioSource>().clip.name);
+		Assert.Equal("SE1", Obj("SEObject3").GetComponent<AudioSource>().clip.name);
 		Host.SoundLog.Clear();
 		sm.PlayDelaySE(60, 1.5f, 0.5f);
 		Assert.Equal(new[] { "SE60" }, Host.SoundLog);
-		Assert.Equal(1.5f, Obj("SEObjectect3").GetComponent<AudioSource>().pitch);
+		Assert.Equal(1.5f, Obj("SEObject3").GetComponent<AudioSource>().pitch);
 
 		Run("SoundManager.SetBGM 2", "wait 0.5");
 		Assert.Equal("BGM1", bgm.clip.name);
