@@ -29,10 +29,9 @@ public class EffectChecker : MonoBehaviour {
     {
         if (Randmize)
         {
-            float RandSpeed_Use = Random.Range(RandSpeed.x, RandSpeed.y);
             // The speed is drawn again each time the effect starts, between RandSpeed.x and
             // RandSpeed.y.
-            EffAnim.speed = RandSpeed_Use;
+            EffAnim.speed = Random.Range(RandSpeed.x, RandSpeed.y);
         }
     }
 

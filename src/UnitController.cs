@@ -178,15 +178,15 @@ public class UnitController : MonoBehaviour {
 
 		SetAnim ("Moving");
 
-		float M = 1;
+		float MoveRate = 1;
 
 		if(DocM.GodStay == true) {
 		
-			M = 2f;
+			MoveRate = 2f;
 
 		}else if(DocM.GodStay == false) {
 		
-			M = 1;
+			MoveRate = 1;
 		}
 
 
@@ -195,12 +195,12 @@ public class UnitController : MonoBehaviour {
 			// Speed scales with screen width so crossing time does not depend on resolution; e.g.
 			// AdvanceSpeed 15 on a 1000 px screen moves 600 px per second, doubled to 1200 under
 			// GodStay.
-			MoveX += Time.deltaTime * (Screen.width / 25f) * AdvanceSpeed * M;
+			MoveX += Time.deltaTime * (Screen.width / 25f) * AdvanceSpeed * MoveRate;
 			transform.position = new Vector2(MoveX, transform.position.y);
 		
 		}else if(UnitState == uState.Retreat) {
 		
-			MoveX -= Time.deltaTime * (Screen.width / 25f) * AdvanceSpeed * M;
+			MoveX -= Time.deltaTime * (Screen.width / 25f) * AdvanceSpeed * MoveRate;
 			transform.position = new Vector2(MoveX, transform.position.y);
 
 		}
