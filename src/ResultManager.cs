@@ -101,11 +101,10 @@ public class ResultManager : MonoBehaviour {
         int NextEXP = 0;
         int MemberNum = 0;
         ResultText[0].text = ResultExp.ToString();
-        int MemberNum2 = 0;
         for (int i = 1; i < 6; i++)
         {
-            MemberNum2 = MemberNumCheck(DM.SelectTeam, i - 1);
-            ResultText[i].text = "Lv" + OM.OpeList[MemberNum2].Level.ToString();
+            MemberNum = MemberNumCheck(DM.SelectTeam, i - 1);
+            ResultText[i].text = "Lv" + OM.OpeList[MemberNum].Level.ToString();
         }
         for (int i = 0; i < NextEXPText.Length; i++)
         {
