@@ -209,6 +209,8 @@ public class BattleTests : GameTest
 		Run("BattleManager.InputOpeButton 0", "wait 12");
 		Assert.True(bm.UC[0].BaseAttack);
 		Assert.True(bm.EmFHQ_HP < bm.EmFHQ_DefaultHP);
+		// 敵HQバーは左右反転 (-1 が満タン) で、0 に向かって縮む
+		Assert.InRange(Obj("EnemyFHQBar").transform.localScale.x, -0.99f, 0f);
 	}
 
 	[Fact]
