@@ -311,7 +311,7 @@ public class BattleManager : MonoBehaviour {
 					MoraleRevis = DocM.FireValueCorrection(uNum,2);
 					// In a storm, aircraft damage rises by 30%, truncated. For example, 10 fire
 					// plus 2 morale gives 12 + 3 = 15.
-					int StormRevis = 0; if(StageM.Stages[GM.SelectStage].Storm)StormRevis = (int)(((float)FireAircraft+(float)MoraleRevis) * 0.3f);
+					int StormRevis = 0; if(StageM.Stages[GM.SelectStage].Storm)StormRevis = (int)((FireAircraft+MoraleRevis) * 0.3f);
 					EC[i].HP -= FireAircraft + MoraleRevis + StormRevis;
 					FOM.DamageNum(FireAircraft + MoraleRevis + StormRevis,FOM.EnemyChara[i].transform.position.x,FOM.EnemyChara[i].transform.position.y,3);
 				}
