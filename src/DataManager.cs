@@ -132,24 +132,24 @@ public class DataManager : MonoBehaviour {
 		FileStream SaveData = new FileStream (filePath + "/SaveData.bin", FileMode.Create, FileAccess.Write);
 
 		//書き出し
-		BinaryWriter writer2 = new BinaryWriter (SaveData);
+		writer = new BinaryWriter (SaveData);
 		
 		//数字を書き出す
 		for (int i = 0;i < 5;i++) {
-			writer2.Write (Team0[i]);
-			writer2.Write (Team1[i]);
-			writer2.Write (Team2[i]);
-			writer2.Write (Team3[i]);
-			writer2.Write (Team4[i]);
+			writer.Write (Team0[i]);
+			writer.Write (Team1[i]);
+			writer.Write (Team2[i]);
+			writer.Write (Team3[i]);
+			writer.Write (Team4[i]);
 		}
-		writer2.Write (AllProgression);
-		writer2.Write (SelectTeam);
-		writer2.Write (UseBGM);
-		writer2.Write (UseSE);
-		writer2.Write ((double)GameSpeed);
+		writer.Write (AllProgression);
+		writer.Write (SelectTeam);
+		writer.Write (UseBGM);
+		writer.Write (UseSE);
+		writer.Write ((double)GameSpeed);
 
 		//バイナリを閉じる
-		writer2.Close ();	
+		writer.Close ();	
 	}
 
 	private void ExtensionDataLoad () {
