@@ -11,9 +11,9 @@ public class StageManager : MonoBehaviour {
 		
 		//各ステージの情報を更新
 		for (int i = 0;i < StageSet.Length;i++) {
-			GameObject ObjState = Instantiate (StageSet[i]);
-			ObjState.transform.parent = gameObject.transform;
-			Stages [i] = ObjState.GetComponent<StageSetting>();
+			GameObject ObjStage = Instantiate (StageSet[i]);
+			ObjStage.transform.parent = gameObject.transform;
+			Stages [i] = ObjStage.GetComponent<StageSetting>();
 		}
 	}
 }
