@@ -117,11 +117,11 @@ public class EnemyController : MonoBehaviour {
 
 
 		// Random lift of 0 to 8% of screen height, applied only when SetRandomBarY is set.
-		float scopeY = Lifebar.rectTransform.localPosition.y + Random.Range(0.0f, 4.0f) * (Screen.height * 0.02f);
+		float BarY = Lifebar.rectTransform.localPosition.y + Random.Range(0.0f, 4.0f) * (Screen.height * 0.02f);
 
 		if(SetRandomBarY == true) {
 		
-			Lifebar.rectTransform.localPosition = new Vector2(Lifebar.transform.localPosition.x, scopeY);
+			Lifebar.rectTransform.localPosition = new Vector2(Lifebar.transform.localPosition.x, BarY);
 		}
 
 

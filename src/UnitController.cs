@@ -115,10 +115,10 @@ public class UnitController : MonoBehaviour {
 		}
 
 		// Scatters each bar up by 0 to 8% of screen height so bars of stacked units overlap less.
-		float scopeY = LifeBar.rectTransform.localPosition.y + Random.Range(0.0f, 4.0f) * (Screen.height * 0.02f);
+		float BarY = LifeBar.rectTransform.localPosition.y + Random.Range(0.0f, 4.0f) * (Screen.height * 0.02f);
 
-		LifeBarBase.rectTransform.localPosition = new Vector2 (LifeBarBase.transform.localPosition.x, scopeY);
-		LifeBar.rectTransform.localPosition = new Vector2 (LifeBar.transform.localPosition.x, scopeY);
+		LifeBarBase.rectTransform.localPosition = new Vector2 (LifeBarBase.transform.localPosition.x, BarY);
+		LifeBar.rectTransform.localPosition = new Vector2 (LifeBar.transform.localPosition.x, BarY);
 	
 	}
 
